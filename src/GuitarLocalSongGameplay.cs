@@ -395,9 +395,9 @@ public class GuitarLocalSongGameplay : MonoBehaviour
 				HideNote(noteIndex);
 				NumNotesHit ++;
 				
-				if (Multiplier > MaxStreak)
+				if (Streak > MaxStreak)
 				{
-					MaxStreak = Multiplier + 1;
+					MaxStreak = Streak;
 				}
 				
 				if (Player.Song.Notes[noteIndex].Length > 0)

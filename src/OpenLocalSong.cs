@@ -16,7 +16,15 @@ public class OpenLocalSong : MonoBehaviour {
 
 	void Awake(){
 
-	
+		MusicFolder = new DirectoryInfo(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyMusic));
+		int next = 0;
+		// Each click shows the next file of the music folder and loads it.
+		ClickLocalSong.onClick.AddListener(delegate {
+			FileInfo[] songs = MusicFolder.GetFiles();
+			FileInfo song = songs[next++ % songs.Length];
+			NameLocalSong.text = namelocalsong = song.Name;
+			myClip = new WWW("file://" + song.FullName);
+		});
 	}
 
 	void Update () {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 using DG.Tweening;
 using UnityEngine.UI;
-public class GuitarLocalGamePlay : MonoBehaviour
+public class GuitarGameplay : MonoBehaviour
 {
 	
 	public GameObject textEff;
@@ -264,6 +264,15 @@ public class GuitarLocalGamePlay : MonoBehaviour
 	
 	public void StartPlaying(int playlistIndex)
 	{
+		Player.Song = Playlist[playlistIndex];
+		ResetGameStateValues();
+		
+		SetInGameUserInterfaceVisibility(true);
+		CreateNoteObjects();
+		
+		Player.Play();
+		
+		StartCoroutine("DisplayCountdown");
 	}
 	
 	public void StopPlaying()
@@ -398,9 +407,9 @@ public class GuitarLocalGamePlay : MonoBehaviour
 				HideNote (noteIndex);
 				NumNotesHit ++;
 				
-				if (Multiplier > MaxStreak)
+				if (Streak > MaxStreak)
 				{
-					MaxStreak = (Multiplier + 1);
+					MaxStreak = Streak;
 				}
 				
 				if (Player.Song.Notes[noteIndex].Length > 0)

@@ -1,0 +1,7 @@
+public static class MyMath {
+
+	public static float BeatsToSeconds(float beats, float beatsPerMinute)
+	{
+		return beats * 60 / beatsPerMinute;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class OpenOptions : MonoBehaviour {
+
+	public GameObject optionsPanel;
+
+	public void openOption()
+	{
+		optionsPanel.SetActive(true);
+	}
+}
