@@ -10,13 +10,14 @@ public class JobTests : GameTest
 	[Fact]
 	public void PlaylistSongPlaysToItsResult()
 	{
-		Play("120\n4 0 0\n5 1 0\n6 2 0\n");
+		Play("120\n4 0 0\n5 1 0\n6 2 0\n7 0 0\n");
 		Tap(KeyCode.A, 3);
 		Tap(KeyCode.S, 3.75f);
+		Tap(KeyCode.D, 5);
 		Finish();
 
 		Assert.True(Scenes.ResultPanel.activeSelf);
-		Assert.Equal(new[] { "800", "66", "2", "1", "1", "0", "0", "1" }, Stats(Scenes.ResultPanel));
+		Assert.Equal(new[] { "1,800", "75", "3", "2", "1", "0", "0", "1" }, Stats(Scenes.ResultPanel));
 	}
 
 	[Fact]
