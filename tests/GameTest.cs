@@ -55,6 +55,21 @@ public abstract class GameTest : IDisposable
 		return Guitar.GetComponent<GuitarGameplay>();
 	}
 
+	/// <summary>
+	/// Puts the sample song in the music folder under the name, then picks it and clicks play in
+	/// the loading scene of local mode.
+	/// </summary>
+	protected void PickLocalSong(string fileName)
+	{
+		File.Copy(Wav, Path.Combine(Music, fileName));
+		MenuGameView.LocalMode = true;
+		Scenes.Register(Chart("120\n4 0 0\n"));
+		EngineHost.LoadScene(Scenes.Loading);
+		Click("Pick Local Song");
+		Click("Play");
+		Frames(2);
+	}
+
 	protected static GameObject Guitar { get { return GameObject.Find("Guitar"); } }
 
 	protected static float Beat { get { return Guitar.GetComponent<SongPlayer>().GetCurrentBeat(false); } }

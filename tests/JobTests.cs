@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,13 +22,7 @@ public class JobTests : GameTest
 	[Fact]
 	public void LocalSongIsPickedLoadedAndScored()
 	{
-		File.Copy(Wav, Path.Combine(Music, "mine.wav"));
-		MenuGameView.LocalMode = true;
-		Scenes.Register(Chart("120\n4 0 0\n"));
-		EngineHost.LoadScene(Scenes.Loading);
-		Click("Pick Local Song");
-		Click("Play");
-		Frames(2);
+		PickLocalSong("mine.wav");
 		Assert.Equal(Scenes.Local, Application.loadedLevelName);
 		Assert.Equal("mine.wav", OpenLocalSong.namelocalsong);
 

@@ -77,13 +77,7 @@ public class RuleTests : GameTest
 	[Fact]
 	public void LocalSceneRefusesOtherFiles()
 	{
-		File.Copy(Wav, Path.Combine(Music, "mine.ogg"));
-		MenuGameView.LocalMode = true;
-		Scenes.Register(Chart("120\n4 0 0\n"));
-		EngineHost.LoadScene(Scenes.Loading);
-		Click("Pick Local Song");
-		Click("Play");
-		Frames(2);
+		PickLocalSong("mine.ogg");
 
 		Assert.Equal(Scenes.Loading, Application.loadedLevelName);
 		Assert.Equal(MenuGameView.States.Menu, MenuGameView.stateGame);
