@@ -279,24 +279,19 @@ namespace UnityEngine
 	{
 	}
 
+	// Particles are not drawn.
 	public class ParticleSystem : Component
 	{
-		public int particleCount;
-		public bool isPlaying;
-
 		public void Emit(int count)
 		{
-			particleCount += count;
 		}
 
 		public void Play()
 		{
-			isPlaying = true;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 		}
 	}
 
@@ -406,7 +401,7 @@ namespace UnityEngine
 
 		public AudioClip GetAudioClip(bool threeD, bool stream)
 		{
-			AudioClip clip = new AudioClip { name = Path.GetFileNameWithoutExtension(path) };
+			AudioClip clip = new AudioClip();
 			if (!File.Exists(path))
 			{
 				return clip;
@@ -623,14 +618,8 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x, y, width, height;
-
 		public Rect(float x, float y, float width, float height)
 		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
 		}
 	}
 
