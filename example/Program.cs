@@ -31,11 +31,13 @@ public static class Program
 				default: charts.Add(args[i]); break;
 			}
 		}
-		if (input == null || charts.Count == 0)
+		if (input == null || charts.Count == 0 || (!MenuGameView.LocalMode && MenuGameView.myClip == null))
 		{
-			Console.Error.WriteLine("usage: Example [--song N] [--level 0|3|6] [--local] [--audio FILE] --input FILE CHART...");
+			Console.Error.WriteLine("usage: Example [--song N] [--level 0|3|6] (--local | --audio FILE) --input FILE CHART...");
 			return 2;
 		}
+		// The menu screen reads the stored ad delay back, which the gameplay counts down.
+		MenuGameView.timeDelayAds = PlayerPrefs.GetFloat("TimeDelayAds");
 		Scenes.Register(charts.ToArray());
 		Play(File.ReadAllLines(input));
 		EngineHost.Quit();
@@ -44,7 +46,8 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Each input line: seconds since the start, then "press KEY", "release KEY" or "click OBJECT".
+	/// Each input line: seconds since the start, then "press KEY", "release KEY", "click OBJECT"
+	/// or "slide VALUE OBJECT". A click or a slide on an object that isn't shown does nothing.
 	/// </summary>
 	static void Play(string[] input)
 	{
@@ -63,10 +66,19 @@ public static class Program
 				{
 					break;
 				}
-				string target = string.Join(" ", parts, 2, parts.Length - 2);
-				if (parts[1] == "click")
+				int first = parts[1] == "slide" ? 3 : 2;
+				string target = string.Join(" ", parts, first, parts.Length - first);
+				if (parts[1] == "click" || parts[1] == "slide")
 				{
-					GameObject.Find(target).GetComponent<Button>().onClick.Invoke();
+					GameObject obj = GameObject.Find(target);
+					if (obj != null && parts[1] == "click")
+					{
+						obj.GetComponent<Button>().onClick.Invoke();
+					}
+					else if (obj != null)
+					{
+						obj.GetComponent<Slider>().value = Scenes.Number(parts[2]);
+					}
 				}
 				else if (parts[1] == "press")
 				{
@@ -107,6 +119,8 @@ public static class Program
 		GUIText multiplier = GameObject.Find("GUI Multiplier").guiText;
 		Console.WriteLine("score label: " + Shown("Score Label"));
 		Console.WriteLine("multiplier: " + multiplier.text + (multiplier.enabled ? "" : " (hidden)"));
+		Console.WriteLine("settings: music volume " + GameObject.Find("Guitar").GetComponent<AudioSource>().volume + ", stored MusicVolumeValue " + PlayerPrefs.GetFloat("MusicVolumeValue")
+			+ ", VolumeValue " + PlayerPrefs.GetFloat("VolumeValue") + ", vibrate " + (MenuGameView.VibrateStatus ? "on" : "off"));
 		Console.WriteLine("panels open: result " + Open(Scenes.ResultPanel) + ", many-miss " + Open(Scenes.ManyMissPanel) + ", options " + Open(Scenes.OptionsPanel));
 		if (GameObject.Find("Guitar").GetComponent<GameResult>() != null)
 		{

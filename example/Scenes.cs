@@ -163,10 +163,15 @@ public static class Scenes
 		game.Audioslider = progress.gameObject;
 
 		GameObject options = OptionsPanel = Make("Options Panel");
-		game.SoundSlider = Add<Slider>("Sound Slider", options);
-		game.MusicSlider = Add<Slider>("Music Slider", options);
-		game.TurnOnVibrate = Make("Vibrate On", options);
-		game.TurnOffVibrate = Make("Vibrate Off", options);
+		Slider sound = game.SoundSlider = Add<Slider>("Sound Slider", options);
+		Slider music = game.MusicSlider = Add<Slider>("Music Slider", options);
+		sound.onValueChanged.AddListener(value => game.SetVolume());
+		music.onValueChanged.AddListener(value => game.SetMusicVolume());
+		Button vibrateOn = Add<Button>("Vibrate On", options), vibrateOff = Add<Button>("Vibrate Off", options);
+		vibrateOn.onClick.AddListener(() => game.SetVibratePlay());
+		vibrateOff.onClick.AddListener(() => game.SetVibratePlay());
+		game.TurnOnVibrate = vibrateOn.gameObject;
+		game.TurnOffVibrate = vibrateOff.gameObject;
 		Button resume = Add<Button>("Resume", options);
 		resume.onClick.AddListener(guitar.GetComponent<SongPlayer>().Play);
 		resume.onClick.AddListener(audioSlider.resumeSlider);
@@ -174,7 +179,10 @@ public static class Scenes
 		resume.onClick.AddListener(() => options.SetActive(false));
 		OpenOptions pause = Add<OpenOptions>("Pause Button");
 		pause.optionsPanel = options;
-		pause.gameObject.AddComponent<Button>().onClick.AddListener(pause.openOption);
+		Button pauseButton = pause.gameObject.AddComponent<Button>();
+		pauseButton.onClick.AddListener(guitar.GetComponent<SongPlayer>().Pause);
+		pauseButton.onClick.AddListener(audioSlider.pauseSlider);
+		pauseButton.onClick.AddListener(pause.openOption);
 		game.PauseButton = pause.gameObject;
 		foreach (GameObject panel in new[] { ResultPanel, ManyMissPanel, options })
 		{
@@ -195,6 +203,7 @@ public static class Scenes
 		GameObject effect = Make(name);
 		effect.AddComponent<Image>();
 		effect.AddComponent<DestroyImageEff>();
+		effect.AddComponent<EffectClip>();
 		return Prefab(effect);
 	}
 

@@ -57,11 +57,18 @@ public abstract class GameTest : IDisposable
 
 	/// <summary>
 	/// Puts the sample song in the music folder under the name, then picks it and clicks play in
-	/// the loading scene of local mode.
+	/// the loading scene of local mode. An empty name leaves the folder empty, null removes it.
 	/// </summary>
 	protected void PickLocalSong(string fileName)
 	{
-		File.Copy(Wav, Path.Combine(Music, fileName));
+		if (fileName == null)
+		{
+			Directory.Delete(Music);
+		}
+		else if (fileName != "")
+		{
+			File.Copy(Wav, Path.Combine(Music, fileName));
+		}
 		MenuGameView.LocalMode = true;
 		Scenes.Register(Chart("120\n4 0 0\n"));
 		EngineHost.LoadScene(Scenes.Loading);

@@ -110,19 +110,23 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void SettingsChangeAndAreStored()
+	public void PauseButtonOpensTheSettingsWhichAreStored()
 	{
 		GuitarGameplay game = Play("120\n8 0 0\n");
-		game.MusicSlider.value = 0.25f;
+		RunTo(1);
+		Click("Pause Button");
+		float beat = Beat;
+		string percent = Shown("Progress Label");
+		GameObject.Find("Music Slider").GetComponent<Slider>().value = 0.25f;
+		GameObject.Find("Sound Slider").GetComponent<Slider>().value = 0.5f;
 		Assert.Equal(0.25f, Guitar.GetComponent<AudioSource>().volume);
-		game.SoundSlider.value = 0.5f;
-		game.SetMusicVolume();
-		game.SetVolume();
-		Assert.False(game.TurnOnVibrate.activeSelf);
-		game.SetVibratePlay();
+		Click("Vibrate Off");
 		Assert.True(MenuGameView.VibrateStatus);
 		Assert.True(game.TurnOnVibrate.activeSelf);
 		Assert.False(game.TurnOffVibrate.activeSelf);
+		Frames(30);
+		Assert.Equal(beat, Beat);
+		Assert.Equal(percent, Shown("Progress Label"));
 		EngineHost.Quit();
 
 		Assert.Equal(0.25f, PlayerPrefs.GetFloat("MusicVolumeValue"));
@@ -166,11 +170,13 @@ public class JobTests : GameTest
 		Tap(KeyCode.A, 3);
 		GameObject effect = GameObject.Find("Text Effect(Clone)");
 		Assert.Equal("Perfect", effect.GetComponent<Image>().sprite.name);
+		GameObject combo = GameObject.Find("Combo Effect(Clone)");
 		effect.GetComponent<DestroyImageEff>().DisableGuitext();
 		Assert.False(GameObject.Find("GUI Multiplier").guiText.enabled);
-		effect.GetComponent<DestroyImageEff>().DestroyImage();
-		Frames(1);
-		Assert.Null(GameObject.Find("Text Effect(Clone)"));
+		Frames(28);
+		Assert.True(effect && combo);
+		Frames(4);
+		Assert.False(effect || combo);
 
 		NoteList list = new GameObject("Notes").AddComponent<NoteList>();
 		list.NoteObjects = new List<GameObject>();

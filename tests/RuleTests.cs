@@ -74,10 +74,13 @@ public class RuleTests : GameTest
 		Assert.False(multiplier.enabled);
 	}
 
-	[Fact]
-	public void LocalSceneRefusesOtherFiles()
+	[Theory]
+	[InlineData("mine.ogg")]
+	[InlineData("")]
+	[InlineData(null)]
+	public void LocalSceneRefusesOtherFilesAndNoFile(string fileName)
 	{
-		PickLocalSong("mine.ogg");
+		PickLocalSong(fileName);
 
 		Assert.Equal(Scenes.Loading, Application.loadedLevelName);
 		Assert.Equal(MenuGameView.States.Menu, MenuGameView.stateGame);
