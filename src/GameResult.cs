@@ -35,8 +35,8 @@ public class GameResult : MonoBehaviour {
     /// </summary>
     private void OnGUI()
     {
-        // "#,#" groups digits, so 12345 shows as 12,345 with the culture's separator.
-        Scores.text = (GetComponent<GuitarGameplay>().GetScore()).ToString("#,#");
+        // "#,0" groups digits, so 12345 shows as 12,345 with the culture's separator, and 0 as 0.
+        Scores.text = (GetComponent<GuitarGameplay>().GetScore()).ToString("#,0");
         HitRates.text = (percentageOfHitNotes).ToString("0");
         Combos.text = (GetComponent<GuitarGameplay>().GetMaximumStreak()).ToString("0");
         Perfects.text= (GetComponent<GuitarGameplay>().GetNumPerfect()).ToString("0");
@@ -52,6 +52,6 @@ public class GameResult : MonoBehaviour {
         numNotesMissed = GetComponent<GuitarGameplay>().GetNumNotesMissed();
         totalNotes = numNotesHit + numNotesMissed;
         // Floor keeps 100 for runs with no misses: 199 of 200 gives 99, not 100.
-        percentageOfHitNotes = Mathf.Floor((numNotesHit / totalNotes) * 100);
+        percentageOfHitNotes = totalNotes == 0 ? 0 : Mathf.Floor((numNotesHit / totalNotes) * 100);
     }
 }

@@ -343,7 +343,7 @@ public class GuitarGameplay : MonoBehaviour
 		yield return new WaitForSeconds( MyMath.BeatsToSeconds(1, Player.Song.BeatsPerMinute));
 		StartCoroutine(DisplayText("1", 1));
 		yield return new WaitForSeconds( MyMath.BeatsToSeconds(1, Player.Song.BeatsPerMinute));
-		StartCoroutine(DisplayText("Let's Go", MyMath.BeatsToSeconds(1.5f, Player.Song.BeatsPerMinute), MyMath.BeatsToSeconds(1, Player.Song.BeatsPerMinute)));	
+		StartCoroutine(DisplayText("Let's Go", 1.5f, 1));	
 	}
 	
 	protected void StopCountdown()
@@ -919,7 +919,7 @@ public class GuitarGameplay : MonoBehaviour
 		}
 		
 		GameObject trail = GameObject.CreatePrimitive(PrimitiveType.Cube);
-		Destroy(trail.GetComponent<MeshCollider>());
+		Destroy(trail.GetComponent<BoxCollider>());
 		
 		// Trail depth is 0.33 per beat of length, and the trail is shifted back by half of 8.5
 		// times that. Length 3 gives depth 0.99 and y offset -4.21.
@@ -973,8 +973,8 @@ public class GuitarGameplay : MonoBehaviour
 	///  Displays and object in the GUI text box.
 	/// </summary>
 	/// <param name="text">Text to be displayed on screen</param>
-	/// <param name="duration">Seconds text will be displayed on screen</param>
-	/// <param name="fade">Seconds fade will be active before removal</param>
+	/// <param name="duration">Beats text will be displayed on screen</param>
+	/// <param name="fade">Beats fade will be active before removal</param>
 	protected IEnumerator DisplayText(string text, float duration, float fade = 0)
 	{
 		GameObject guiTextObject = GameObject.Find("GUI Text");

@@ -339,7 +339,7 @@ public class GuitarLocalSongGameplay : MonoBehaviour
 		StartCoroutine( DisplayText("1", 1.0f));
 		yield return new WaitForSeconds(MyMath.BeatsToSeconds(1.0f, Player.Song.BeatsPerMinute));                            	//Wait 1 beat
 		
-		StartCoroutine(DisplayText("Let's Go", MyMath.BeatsToSeconds(1.5f, Player.Song.BeatsPerMinute), MyMath.BeatsToSeconds(1.0f, Player.Song.BeatsPerMinute)));
+		StartCoroutine(DisplayText("Let's Go", 1.5f, 1.0f));
 	}
 
 	protected void StopCountdown()

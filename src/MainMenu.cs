@@ -35,8 +35,10 @@ public class MainMenu : BaseMenu
         for (int i = 0; i < songs.Length; i++)
         {
             GetComponent<GuitarGameplay>().StartPlaying(MenuGameView.SongID);
-            // After hiding, the next OnGUI returns early, so the start is not repeated.
+            // The break ends this pass, and after hiding the next OnGUI returns early, so the
+            // start is not repeated.
             HideMenu();
+            break;
         }
         GUILayout.EndArea();
     }

@@ -59,6 +59,6 @@ public class ManyMissManager : MonoBehaviour
         numNotesMissed = GetComponent<GuitarGameplay>().GetNumNotesMissed();
         totalNotes = numNotesHit + numNotesMissed;
         // 45 hit and 5 missed gives 90; floor keeps 100 only for runs with no misses.
-        percentageOfHitNotes = Mathf.Floor((numNotesHit / totalNotes) * 100);
+        percentageOfHitNotes = totalNotes == 0 ? 0 : Mathf.Floor((numNotesHit / totalNotes) * 100);
     }
 }

@@ -60,11 +60,19 @@ namespace UnityEngine
 			return EngineHost.scene.Find(o => o.name == name && o.activeInHierarchy);
 		}
 
+		// A cube comes with a box collider, a quad with a mesh collider.
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
 			GameObject primitive = new GameObject(type.ToString());
 			primitive.AddComponent<Renderer>();
-			primitive.AddComponent<MeshCollider>();
+			if (type == PrimitiveType.Cube)
+			{
+				primitive.AddComponent<BoxCollider>();
+			}
+			else
+			{
+				primitive.AddComponent<MeshCollider>();
+			}
 			return primitive;
 		}
 
@@ -273,6 +281,10 @@ namespace UnityEngine
 				return sharedMaterial;
 			}
 		}
+	}
+
+	public class BoxCollider : Component
+	{
 	}
 
 	public class MeshCollider : Component

@@ -30,6 +30,7 @@ public class JobTests : GameTest
 		Tap(KeyCode.A, 3);
 		Assert.True(Guitar.GetComponent<AudioSource>().isPlaying);
 		Assert.Equal(500, Guitar.GetComponent<GuitarLocalSongGameplay>().GetScore());
+		Assert.Equal(1, Guitar.GetComponent<GuitarLocalSongGameplay>().GetMaximumStreak());
 	}
 
 	[Fact]
@@ -60,6 +61,7 @@ public class JobTests : GameTest
 		Play("120\n4 0 0\n5 0 0\n6 0 0\n20 0 0\n", 6);
 		Slider meter = GameObject.Find("Many Miss Meter").GetComponent<Slider>();
 		Assert.Equal(0.3f, meter.value, 3);
+		Assert.Equal("0", Stats(Scenes.ManyMissPanel)[1]);
 		Finish();
 
 		Assert.True(Scenes.ManyMissPanel.activeSelf);
@@ -74,6 +76,7 @@ public class JobTests : GameTest
 	{
 		string chart = "120\n4 0 0\n5 0 0\n";
 		Play(chart, 3, 1);
+		Assert.Equal(2, EngineHost.scene.Count(obj => obj.name == "Note(Clone)"));
 		Tap(KeyCode.A, 3);
 		Tap(KeyCode.A, 4);
 		Finish();
