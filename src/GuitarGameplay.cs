@@ -133,7 +133,7 @@ public class GuitarGameplay : MonoBehaviour
 
 	public void creatImagaEffect(Sprite _image){
 		
-		GameObject texteffeckt =(GameObject)Instantiate(textEff,new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		GameObject texteffeckt =(GameObject)Instantiate(textEff,new Vector3(0,0,0), Quaternion.identity);
 		// Setting the parent keeps world scale, so scale and position are set again in the
 		// parent's local space.
 		texteffeckt.transform.parent = GameObject.Find("GamePlay").transform;
@@ -149,7 +149,7 @@ public class GuitarGameplay : MonoBehaviour
 
 	public void createComboEffect(Sprite _combo){
 	
-		GameObject combo =(GameObject)Instantiate(comboEff,new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		GameObject combo =(GameObject)Instantiate(comboEff,new Vector3(0,0,0), Quaternion.identity);
 		combo.transform.parent = GameObject.Find("GamePlay").transform;
 		combo.transform.localScale = new Vector3(1, 1, 1);
 		

@@ -853,7 +853,7 @@ public class GuitarLocalSongGameplay : MonoBehaviour
 		
 		// The idle trail is darkened to 20% brightness with alpha kept. TrailHitRoutine sets the
 		// full color when the note is held.
-		trail.renderer.material.color = Colors[note.StringIndex] * (Color) new Vector4(0.2f, 0.2f, 0.2f, 1);
+		trail.renderer.material.color = Colors[note.StringIndex] * new Vector4(0.2f, 0.2f, 0.2f, 1);
 		trail.renderer.material.shader = Shader.Find("Transparent/Diffuse");
 		trail.renderer.material.mainTexture = trailTexture;
 		trail.renderer.enabled = false;
