@@ -789,7 +789,7 @@ public class GuitarGameplay : MonoBehaviour
 	{
 		// Fraction of the 6-beat window passed this frame: BPM/60 beats per second, divided by 6,
 		// gives BPM/360. At 120 BPM and 60 fps this is 0.0056.
-		return Time.deltaTime * Player.Song.BeatsPerMinute * 0.0027777778f;
+		return Time.deltaTime * Player.Song.BeatsPerMinute * (1f / 360f);
 	}
 	
 	protected bool IsInHitZone(GameObject note)
