@@ -11,7 +11,7 @@ public class AudioSlider : MonoBehaviour {
 	float distanceFromMin;
 	float sliderRange;
 	float sliderPercent;
-	bool isCheck = false;
+	bool isPaused = false;
 
 
 	// Use this for initialization
@@ -32,7 +32,7 @@ public class AudioSlider : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if (!isCheck) {
+		if (!isPaused) {
 			if(currentRange <= maxRange){
 				// Progress follows frame time, not the audio's own playback position.
 				currentRange += Time.deltaTime;
@@ -54,10 +54,10 @@ public class AudioSlider : MonoBehaviour {
 	}
 
 	public void pauseSlider(){
-		isCheck = true;
+		isPaused = true;
 	}
 
 	public void resumeSlider(){
-		isCheck = false;
+		isPaused = false;
 	}
 }
